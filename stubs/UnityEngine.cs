@@ -168,6 +168,7 @@ namespace UnityEngine
             held = new(buttons);
         }
         public static float GetAxis(string axisName) => held.Contains(axisName) ? 1 : 0;
+        public static bool GetButtonDown(string buttonName) => held.Contains(buttonName) && !heldBefore.Contains(buttonName);
         public static bool GetButtonUp(string buttonName) => heldBefore.Contains(buttonName) && !held.Contains(buttonName);
     }
 

@@ -44,7 +44,10 @@ public class Tests
     {
         Play(0, "jump");
         Assert.Equal(1, Scene);
-        Play(0, "cancel");
+        // Cancel still held from the level does not quit; a new press does.
+        Play("cancel", "cancel");
+        Assert.False(Application.quitRequested);
+        Play("", "cancel");
         Assert.True(Application.quitRequested);
     }
 
@@ -161,8 +164,11 @@ public class Tests
     [Fact]
     public void TheWinPanelsButtons()
     {
-        Play(1, "click NextLevel");
+        Play(1, "touch Ball0 Goal", "touch Ball1 Goal", "click NextLevel");
         Assert.Equal(2, Scene);
+        // The win is not carried into the next level.
+        Play("touch Ball2 Pit");
+        Assert.True(Host.Named("Lose").activeSelf);
         Play("click NextLevel");
         Assert.Equal(0, Scene);
         Play(1, "click MainMenu");

@@ -12,6 +12,8 @@ public class GameRule : MonoBehaviour
     void Start()
     {
         MainMenu = false;
+        alreadyWin = false;
+        alreadyLose = false;
         WinUI = transform.Find("Win").gameObject;
         loseUI = transform.Find("Lose").gameObject;
         WinUI.SetActive(false);

@@ -16,7 +16,7 @@ public class MainMenu : MonoBehaviour
         {
             SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
         }
-        if (Input.GetAxis("Cancel")>0)
+        if (Input.GetButtonDown("Cancel"))
         {
            Application.Quit();
         }
