@@ -24,7 +24,7 @@ public class NextLevel : MonoBehaviour
                 {
                     GameRule.Mainmenu();
                 }
-                GameObject temp = Instantiate(ParticlePrefab, transform.position, Quaternion.identity);
+                Instantiate(ParticlePrefab, transform.position, Quaternion.identity);
                 control.ChangeCameraPos(this.transform.position);
                 
                 GetComponent<SpriteRenderer>().enabled = false;
